@@ -51,11 +51,11 @@ public class InfectionTracker : HUD.HudPart
         {
             try
             {
-                // A room with no entry in the rot table throws here; the method then returns early
-                // and leaves a partial sum.
+                // A room with no entry in the rot table throws here; it has no rot, so it adds
+                // nothing and the sum goes on.
                 InfectIntensity += world.regionState.sentientRotProgression[rm.name].rotIntensity;
             }
-            catch { return; }
+            catch { }
         }
 
         // Watcher vanilla regions are divided by 0.5, so an average of 0.3 there reads as 60
@@ -118,8 +118,9 @@ public class InfectionTracker : HUD.HudPart
 
         GetInfectProgress();
 
-        // The name takes 100 updates to type in fully.
+        // The name takes 100 updates to type in fully, then the estimate another 100.
         rName = new TypeWriter(regionname, 100);
+        infPerc = new TypeWriter(InfectIntensity == null ? "" : Math.Round(InfectIntensity.Value, 2) + "% Infected", 100);
     }
 
     public override void Update()
@@ -144,9 +145,13 @@ public class InfectionTracker : HUD.HudPart
             remainVisible--;
         }
 
-        rName.Update();
+        // Shown while remainVisible lasts, fading in and out the way bump decays.
+        alpha = Custom.LerpAndTick(alpha, remainVisible > 0 ? 1f : 0f, 0.04f, 0.033333335f);
 
-        infectionText.text = rName.currenttext;
+        rName.Update();
+        if (rName.currenttext.Length == rName.text.Length) infPerc.Update();
+
+        infectionText.text = rName.currenttext + "\n" + infPerc.currenttext;
     }
     public override void Draw(float timeStacker)
     {

@@ -226,6 +226,9 @@ namespace WatcherQOL
 
                 new OpLabel(new Vector2(520, y -= 30), new Vector2(), "Disable the trail you get at high enough ripple levels", FLabelAlignment.Right),
                 new OpCheckBox(NoRippleTrail, new Vector2(550, y-4)),
+
+                new OpLabel(new Vector2(520, y -= 30), new Vector2(), "Held items follow you into ripplespace", FLabelAlignment.Right),
+                new OpCheckBox(RipplespaceItems, new Vector2(550, y-4)),
             };
 
 
@@ -267,7 +270,14 @@ namespace WatcherQOL
 
                 new OpLabel(new Vector2(520, y -= 30), new Vector2(), "Barnacles will attempt to move if you touch them", FLabelAlignment.Right),
                 new OpCheckBox(BarnacleImprovements, new Vector2(550, y-4)),
+
+                new OpLabel(new Vector2(300, y -= 30), new Vector2(), "Drill crab drill duration multiplier", FLabelAlignment.Right),
+                new OpFloatSlider(DrillcrabDrillDuration, new Vector2(344,y-6),200,1,false),
             };
+
+            var (resetLabel, resetButton) = Resetbutton(new Vector2(560, y - 4));
+            drilldurationreset = resetButton;
+            drilldurationreset.OnClick += Drilldurationreset_OnClick;
 
             // Tab indices follow the order the tabs were created in above. Reordering the tab list
             // without reordering these calls puts controls under the wrong titles.
@@ -278,6 +288,7 @@ namespace WatcherQOL
             Tabs[4].AddItems(locustsUI);
             Tabs[5].AddItems(rotUI);
             Tabs[6].AddItems(miscUI);
+            Tabs[6].AddItems(resetLabel, drilldurationreset);
         }
         /// <summary>
         /// Restores the drill duration to its bound default. The default is held as a string on

@@ -515,6 +515,14 @@ namespace WatcherQOL
             On.Room.MaterializeRippleSpawn += Room_MaterializeRippleSpawn;
 
             On.Player.RippleSpawnInteractions += Player_RippleSpawnInteractions;
+
+            On.DaddyLongLegs.Update += DaddyLongLegs_Update;
+
+            On.Watcher.DrillCrab.Hide += DrillCrab_Hide;
+
+            On.Watcher.DrillCrab.Panic += DrillCrab_Panic;
+
+            On.PhysicalObject.ChangeRippleLayer += PhysicalObject_ChangeRippleLayer;
         }
 
         private void Player_RippleSpawnInteractions(On.Player.orig_RippleSpawnInteractions orig, Player self)
@@ -886,16 +894,16 @@ namespace WatcherQOL
         }
         private void PrinceBehavior_TalkToDeadPlayer(On.Watcher.PrinceBehavior.orig_TalkToDeadPlayer orig, PrinceBehavior self)
         {
-            // The condition reduces to BombExists(self) being false or MoreDialogue being on. When
-            // MoreDialogue is on, the original always runs.
-            if (!(BombExists(self) || !MoreDialogue) || MoreDialogue)
+            // Runs when BombExists(self) is false or MoreDialogue is on. When MoreDialogue is on,
+            // the original always runs.
+            if (!BombExists(self) || MoreDialogue)
             {
                 orig(self);
             }
         }
         private void PrinceBehavior_AcknowledgePlayerCamouflage(On.Watcher.PrinceBehavior.orig_AcknowledgePlayerCamouflage orig, PrinceBehavior self)
         {
-            if (!(BombExists(self) || !MoreDialogue) || MoreDialogue)
+            if (!BombExists(self) || MoreDialogue)
             {
                 orig(self);
             }
@@ -1124,6 +1132,7 @@ namespace WatcherQOL
             {
                 foreach (var item in player.grasps)
                 {
+                    if (item?.grabbed == null) continue;
                     orig(item?.grabbed, newRippleLayer);
                     if (item?.grabbed?.abstractPhysicalObject == null)
                     {
@@ -1356,10 +1365,10 @@ namespace WatcherQOL
         private void Lizard_Bite(On.Lizard.orig_Bite orig, Lizard self, BodyChunk chunk)
         {
             orig(self, chunk);
-            // Because of the trailing chunk == null, this only returns early for a null chunk
-            // while IndigoSpitDuration is at default. A null chunk with a non-default duration
-            // reaches the chunk.owner dereference below.
-            if (AtDefault(Options.IndigoSpitDuration) && ((self.grasps[0] != null && self.grabbedBy.Count == 0) || (chunk != null && chunk.owner is Creature owner && owner.newToRoomInvinsibility > 0)) && chunk == null)
+            // The game's own bite stands while IndigoSpitDuration is at default, when the bite can't
+            // take (the lizard already holds something and nobody holds it, or the prey is still
+            // invincible from entering the room), and when there is no chunk.
+            if (AtDefault(Options.IndigoSpitDuration) || ((self.grasps[0] != null && self.grabbedBy.Count == 0) || (chunk != null && chunk.owner is Creature owner && owner.newToRoomInvinsibility > 0)) || chunk == null)
             {
                 return;
             }
@@ -1904,6 +1913,7 @@ namespace WatcherQOL
             if (self.rainWorld.processManager.currentMainLoop is RainWorldGame game && game.IsStorySession)
             {
                 CurrentCycleScore = 10;
+                currentCycleTime = 0;
                 CurrentAverageScore = GetAverageScore(self.rainWorld.progression.currentSaveState);
                 if (Plugin.IngameScoreTicker)
                     self.AddPart(new ScoreCounter(self) { DisplayedScore = CurrentCycleScore });
@@ -2003,8 +2013,8 @@ namespace WatcherQOL
             if (self.playerSessionRecords != null && self.playerSessionRecords.Length > 0 && self.playerSessionRecords[0] != null)
             {
                 // Each 2400 ticks of session time takes 1 point. currentCycleTime - num is
-                // negative here, so the score goes down. currentCycleTime is never reset for a new
-                // cycle in this class.
+                // negative here, so the score goes down. currentCycleTime is reset for a new cycle
+                // with the cycle score, when the HUD starts.
                 int num = self.playerSessionRecords[0].time / 2400;
                 if (currentCycleTime < num)
                 {
@@ -2069,12 +2079,12 @@ namespace WatcherQOL
         }
         private void CountPearl(On.SLOracleBehaviorHasMark.orig_GrabObject orig, SLOracleBehaviorHasMark self, PhysicalObject item)
         {
+            // hasMet is evaluated before orig, which marks the pearl as significant, so only a
+            // pearl read for the first time scores here.
+            bool hasMet = item is DataPearl heldPearl && self.State.significantPearls.Contains(heldPearl.AbstractPearl.dataPearlType);
             orig(self, item);
             if (!Plugin.ScoreGalore)
                 return;
-            // hasMet is evaluated after orig, so a pearl already marked significant by then reads
-            // as met and gets no score here.
-            bool hasMet = item is DataPearl heldPearl && self.State.significantPearls.Contains(heldPearl.AbstractPearl.dataPearlType);
             if (!hasMet && item is DataPearl pearl && self.State.significantPearls.Contains(pearl.AbstractPearl.dataPearlType) && self.oracle.room.game.StoryCharacter != SlugcatStats.Name.Red)
             {
                 AddCurrentCycleScore(self.oracle.room.game, MSC(20), ItemSymbol.SymbolDataFromItem(pearl.abstractPhysicalObject));
@@ -2082,11 +2092,11 @@ namespace WatcherQOL
         }
         private void CountPearl5P(On.SSOracleBehavior.orig_StartItemConversation orig, SSOracleBehavior self, DataPearl item)
         {
+            SLOrcacleState slState = self.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState;
+            bool hasMet = item is DataPearl pearl && slState.significantPearls.Contains(pearl.AbstractPearl.dataPearlType);
             orig(self, item);
             if (!Plugin.ScoreGalore)
                 return;
-            SLOrcacleState slState = self.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState;
-            bool hasMet = item is DataPearl pearl && slState.significantPearls.Contains(pearl.AbstractPearl.dataPearlType);
             if (!hasMet && item is DataPearl p1 && slState.significantPearls.Contains(p1.AbstractPearl.dataPearlType))
             {
                 AddCurrentCycleScore(self.oracle.room.game, MSC(20), ItemSymbol.SymbolDataFromItem(p1.abstractPhysicalObject));

@@ -1,0 +1,5 @@
+namespace WatcherQOL;
+
+internal static class CWTHooks
+{
+}
