@@ -894,16 +894,16 @@ namespace WatcherQOL
         }
         private void PrinceBehavior_TalkToDeadPlayer(On.Watcher.PrinceBehavior.orig_TalkToDeadPlayer orig, PrinceBehavior self)
         {
-            // Runs when BombExists(self) is false or MoreDialogue is on. When MoreDialogue is on,
-            // the original always runs.
-            if (!BombExists(self) || MoreDialogue)
+            // The game's reaction is held off only while MoreDialogue is on and a singularity bomb
+            // tracker is active, so that the bomb's lines are not talked over.
+            if (!BombExists(self) || !MoreDialogue)
             {
                 orig(self);
             }
         }
         private void PrinceBehavior_AcknowledgePlayerCamouflage(On.Watcher.PrinceBehavior.orig_AcknowledgePlayerCamouflage orig, PrinceBehavior self)
         {
-            if (!BombExists(self) || MoreDialogue)
+            if (!BombExists(self) || !MoreDialogue)
             {
                 orig(self);
             }
@@ -2432,7 +2432,6 @@ namespace WatcherQOL
                 // small amounts still clear.
                 float divide = 0.0006277778f * Mathf.Max(self.injectedPoison, 0.05f);
                 self.injectedPoison = Mathf.Max(self.injectedPoison - divide, 0f);
-                self.InjectPoison(-divide, self.injectedPoisonColor);
             }
         }
 
