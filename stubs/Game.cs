@@ -234,6 +234,7 @@ public class ArenaGameSession : GameSession
 public class PlayerSessionRecord
 {
     public int time;
+    public List<IconSymbol.IconSymbolData> kills = new List<IconSymbol.IconSymbolData>();
 
     public void AddEat(PhysicalObject eatenObject) => On.PlayerSessionRecord.Run_AddEat((self, eaten) =>
     {
@@ -325,11 +326,30 @@ public class SaveState
     }
 
     // A creature whose friend is the player and that shares the player's room counts as saved.
+    // A survived session's time, kills and finished feast are kept.
     public void SessionEnded(RainWorldGame game, bool survived, bool newMalnourished) => On.SaveState.Run_SessionEnded((self, g, s, m) =>
     {
         if (s)
         {
             self.deathPersistentSaveData.survives++;
+            PlayerSessionRecord record = g.GetStorySession.playerSessionRecords[0];
+            self.totTime += record.time / 40;
+            foreach (IconSymbol.IconSymbolData kill in record.kills)
+            {
+                int index = self.kills.FindIndex(k => k.Key.Equals(kill));
+                if (index < 0)
+                {
+                    self.kills.Add(new KeyValuePair<IconSymbol.IconSymbolData, int>(kill, 1));
+                }
+                else
+                {
+                    self.kills[index] = new KeyValuePair<IconSymbol.IconSymbolData, int>(kill, self.kills[index].Value + 1);
+                }
+            }
+            if (self.deathPersistentSaveData.winState.GetTracker(MoreSlugcats.MoreSlugcatsEnums.EndgameID.Gourmand, false) is WinState.GourFeastTracker feast && feast.currentCycleProgress.All(n => n > 0))
+            {
+                feast.GoalFullfilled = true;
+            }
         }
         else
         {

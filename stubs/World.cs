@@ -210,7 +210,15 @@ public class SocialEventRecognizer
         this.room = room;
     }
 
-    public void Killing(Creature killer, Creature victim) => On.SocialEventRecognizer.Run_Killing((self, k, v) => v.dead = true)(this, killer, victim);
+    // A player's kill in a story session goes into that player's session record.
+    public void Killing(Creature killer, Creature victim) => On.SocialEventRecognizer.Run_Killing((self, k, v) =>
+    {
+        v.dead = true;
+        if (k is Player player && self.room.game.GetStorySession is StoryGameSession story)
+        {
+            story.playerSessionRecords[player.playerState.playerNumber].kills.Add(CreatureSymbol.SymbolDataFromCreature(v.abstractCreature));
+        }
+    })(this, killer, victim);
 
     public class OwnedItemOnGround
     {

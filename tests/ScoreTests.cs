@@ -185,14 +185,18 @@ public class ScoreTests
     {
         var s = new Setup();
         Hud(s);
-        s.player.AddFood(2);
         var d = s.save.deathPersistentSaveData;
-        (s.save.totFood, s.save.totTime, d.survives, d.deaths) = (22, 600, 3, 1);
-        s.save.kills.Add(new(CreatureSymbol.SymbolDataFromCreature(s.Abstract(CreatureTemplate.Type.GreenLizard)), 2));
+        (s.save.totFood, s.save.totTime, d.survives, d.deaths) = (20, 480, 2, 1);
+        s.save.kills.Add(new(CreatureSymbol.SymbolDataFromCreature(s.Abstract(CreatureTemplate.Type.GreenLizard)), 1));
+        // This cycle: 2 food + 10 survived + 4 for a green lizard - 2 minutes = 14, kept by the save.
+        s.player.AddFood(2);
+        s.room.socialEventRecognizer.Killing(s.player, s.Add(new Lizard(s.Abstract(CreatureTemplate.Type.GreenLizard))));
+        s.game.GetStorySession.TimeTick(120f);
+        s.save.SessionEnded(s.game, true, false);
         // total = 22 food + 3 * 10 survives + 2 * 4 kills - 3 * 1 death - 600 / 60 time = 47; 47 / 4 cycles = 11.75
         var screen = Screen(s, ProcessManager.ProcessID.SleepScreen);
-        Assert.Equal(new[] { "Cycle : +12", "Total : 35", "Average : 10" }, Read(screen, 60));
-        Assert.Equal(new[] { "Cycle : +12", "Total : 47", "Average : 12" }, Read(screen, 100));
+        Assert.Equal(new[] { "Cycle : +14", "Total : 33", "Average : 10" }, Read(screen, 60));
+        Assert.Equal(new[] { "Cycle : +14", "Total : 47", "Average : 12" }, Read(screen, 100));
     }
 
     // J4: a death shows -3 for the cycle, coloured red below the average; with the setting off
