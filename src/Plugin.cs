@@ -1581,7 +1581,7 @@ namespace WatcherQOL
         {
             if (predator.abstractCreature.abstractAI.RealAI.preyTracker != null)
             {
-                for (int j = 0; j < predator.abstractCreature.abstractAI.RealAI.preyTracker.TotalTrackedPrey; j++)
+                for (int j = predator.abstractCreature.abstractAI.RealAI.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                 {
                     Tracker.CreatureRepresentation trackedPrey2 = predator.abstractCreature.abstractAI.RealAI.preyTracker.GetTrackedPrey(j);
                     if (trackedPrey2.representedCreature != prey.abstractCreature)
@@ -1598,7 +1598,7 @@ namespace WatcherQOL
         {
             if (predator.AI.preyTracker != null)
             {
-                for (int j = 0; j < predator.AI.preyTracker.TotalTrackedPrey; j++)
+                for (int j = predator.AI.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                 {
                     Tracker.CreatureRepresentation trackedPrey2 = predator.AI.preyTracker.GetTrackedPrey(j);
                     if (trackedPrey2.representedCreature != prey.abstractCreature)
@@ -1616,7 +1616,7 @@ namespace WatcherQOL
         {
             if (predator.preyTracker != null)
             {
-                for (int j = 0; j < predator.preyTracker.TotalTrackedPrey; j++)
+                for (int j = predator.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                 {
                     Tracker.CreatureRepresentation trackedPrey2 = predator.preyTracker.GetTrackedPrey(j);
                     if (trackedPrey2.representedCreature != prey.abstractCreature)
@@ -1687,7 +1687,7 @@ namespace WatcherQOL
                         }
                         if (self.AI.preyTracker != null)
                         {
-                            for (int j = 0; j < self.AI.preyTracker.TotalTrackedPrey; j++)
+                            for (int j = self.AI.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                             {
                                 Tracker.CreatureRepresentation trackedPrey2 = self.AI.preyTracker.GetTrackedPrey(j);
                                 if (trackedPrey2.representedCreature != friendInDanger.abstractCreature)
@@ -1713,7 +1713,7 @@ namespace WatcherQOL
                                 {
                                     if (self.AI.preyTracker != null)
                                     {
-                                        for (int j = 0; j < self.AI.preyTracker.TotalTrackedPrey; j++)
+                                        for (int j = self.AI.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                                         {
                                             Tracker.CreatureRepresentation trackedPrey2 = self.AI.preyTracker.GetTrackedPrey(j);
                                             if (trackedPrey2.representedCreature.creatureTemplate.type != CreatureTemplate.Type.Scavenger)
@@ -2285,7 +2285,7 @@ namespace WatcherQOL
                 }
                 else
                 {
-                    if (bomb != null && bomb.activateSingularity && !confused)
+                    if (bomb != null && bomb.activateSingularity && !confused && !shocked)
                     {
                         confused = true;
                         behavior.dialogBox.Interrupt(behavior.Translate("Hm? What is this, Friend?"), 30);
@@ -2321,7 +2321,7 @@ namespace WatcherQOL
                         behavior.dialogBox.NewMessage(behavior.Translate("Friend?"), 60);
                         LookAwayTimer++;
                     }
-                    else if (shocked)
+                    else if (shocked && !behavior.player.dead)
                     {
                         behavior.lookPoint = behavior.player.mainBodyChunk.pos;
                         IngameAdvancedLog("SingularityThrown instance destroyed");

@@ -144,7 +144,8 @@ public class CreatureTests
         }
     }
 
-    // J20: a singularity bomb gets one tracker, its lines when it goes off, and while it is active
+    // J20: a singularity bomb gets one tracker, its lines when it goes off (kept on a dead player
+    // until it stops looking), and while it is active
     // the game's camouflage and dead-player reactions are held off (only with MoreDialogue on).
     [Fact]
     public void SingularityBombGetsOneTrackerAndItsLines()
@@ -169,8 +170,12 @@ public class CreatureTests
         Assert.Equal(s.player.mainBodyChunk.pos, prince.lookPoint);
         Setup.Set("cfgMoreDialogue", true);
         bomb.Destroy();
-        tracker.Update(false);
+        s.player.dead = true;
+        for (int i = 0; i < 100; i++) tracker.Update(false);
         Assert.Equal("..Ah.", prince.dialogBox.CurrentMessage.text);
+        Assert.Equal("Friend?", prince.dialogBox.messages.Last().text);
+        Assert.False(tracker.slatedForDeletetion);
+        while (!tracker.StopLooking) tracker.Update(false);
         Assert.True(tracker.slatedForDeletetion);
     }
 

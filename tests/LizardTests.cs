@@ -222,7 +222,7 @@ public class LizardTests
         Lizard l = Liz(s, W.BlizzardLizard, s.player);
         Scavenger grabber = Scav(s);
         s.player.dangerGrasp = new Creature.Grasp(grabber, s.player, 0, 0);
-        Track(l, Liz(s, T.GreenLizard).abstractCreature);
+        Track(l, Liz(s, T.GreenLizard).abstractCreature, Liz(s, T.PinkLizard).abstractCreature);
         l.Update(false);
         Assert.Equal(LizardAI.Behavior.Hunt, l.AI.behavior);
         Assert.Equal(grabber.abstractCreature, Assert.Single(l.AI.preyTracker.prey).representedCreature);
@@ -240,7 +240,7 @@ public class LizardTests
         Assert.Equal(0.1f, Beam(l, Scav(s)), 3);
     }
 
-    // J7: a spear stuck in a player records its thrower, whom the lizard hunts and beams hard; the death screen forgets it.
+    // J7: a spear stuck in a player records its thrower, whom alone the lizard hunts and beams hard; the death screen forgets it.
     [Fact]
     public void SpearKillerIsHuntedUntilDeathScreen()
     {
@@ -253,6 +253,8 @@ public class LizardTests
         s.player.dead = true;
         spear.stuckInObject = s.player;
         spear.HitSomethingWithoutStopping(s.player, s.player.firstChunk, null);
+        Scav(s);
+        Track(l, Liz(s, T.GreenLizard).abstractCreature, Liz(s, T.PinkLizard).abstractCreature);
         l.Update(false);
         Assert.Equal(thrower.abstractCreature, Assert.Single(l.AI.preyTracker.prey).representedCreature);
         Assert.Equal(2f, Beam(l, thrower), 3);
