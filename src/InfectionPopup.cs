@@ -46,4 +46,10 @@ public class InfectionPopup : HUD.HudPart
     {
         base.Update();
     }
+
+    public override void ClearSprites()
+    {
+        base.ClearSprites();
+        foreach (FLabel label in labels) label.RemoveFromContainer();
+    }
 }

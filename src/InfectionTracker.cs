@@ -148,6 +148,15 @@ public class InfectionTracker : HUD.HudPart
         // Shown while remainVisible lasts, fading in and out the way bump decays.
         alpha = Custom.LerpAndTick(alpha, remainVisible > 0 ? 1f : 0f, 0.04f, 0.033333335f);
 
+        // A region that is new to the tracker (or the first one once the player is in a room) is
+        // typed in anew with its own estimate.
+        if (rName.text != regionname)
+        {
+            GetInfectProgress();
+            rName = new TypeWriter(regionname, 100);
+            infPerc = new TypeWriter(InfectIntensity == null ? "" : Math.Round(InfectIntensity.Value, 2) + "% Infected", 100);
+        }
+
         rName.Update();
         if (rName.currenttext.Length == rName.text.Length) infPerc.Update();
 
@@ -183,6 +192,8 @@ public class InfectionTracker : HUD.HudPart
     {
         base.ClearSprites();
         infectionText.RemoveFromContainer();
+        darkGradient.RemoveFromContainer();
+        lightGradient.RemoveFromContainer();
     }
 
     public class TypeWriter

@@ -1416,15 +1416,13 @@ namespace WatcherQOL
 
         public void ReleaseFromGraspsIfHeld(Creature.Grasp holder, PhysicalObject held, bool sameRippleLayer = false)
         {
-            if (holder.grabber != null)
+            if (holder?.grabber != null)
             {
                 if (sameRippleLayer && !Plugin.SameRippleLayer(holder.grabber, held))
                 {
                     return;
                 }
             }
-            // The null check on holder comes after holder.grabber is already read, so a null grasp
-            // throws before reaching it.
             if (holder != null && holder.grabbed != null && holder.grabbed == held)
             {
                 holder.Release();
@@ -1692,7 +1690,7 @@ namespace WatcherQOL
                                 Tracker.CreatureRepresentation trackedPrey2 = self.AI.preyTracker.GetTrackedPrey(j);
                                 if (trackedPrey2.representedCreature != friendInDanger.abstractCreature)
                                 {
-                                    LogDebug($"Friend in danger, no longer tracking: {trackedPrey2.representedCreature.realizedCreature.Template.name}");
+                                    LogDebug($"Friend in danger, no longer tracking: {trackedPrey2.representedCreature.creatureTemplate.name}");
                                     self.AI.preyTracker.ForgetPrey(trackedPrey2.representedCreature);
                                 }
                             }
@@ -1711,6 +1709,7 @@ namespace WatcherQOL
                             {
                                 foreach (var creature in self.room.abstractRoom.creatures)
                                 {
+                                    if (creature.creatureTemplate.type != CreatureTemplate.Type.Scavenger) continue;
                                     if (self.AI.preyTracker != null)
                                     {
                                         for (int j = self.AI.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
@@ -2793,7 +2792,7 @@ namespace WatcherQOL
                         {
                             panic *= 1.15;
                         }
-                        else if (g.grabbed is Spear || g.grabbed is MoreSlugcats.ElectricSpear)
+                        else if ((g.grabbed is Spear && !(g.grabbed is ExplosiveSpear)) || g.grabbed is MoreSlugcats.ElectricSpear)
                         {
                             panic *= g.grabbed is MoreSlugcats.ElectricSpear ? 1.35f : 1.2f;
                         }

@@ -29,8 +29,8 @@ internal class NativeFrog : UpdatableAndDeletable
             // Missing data counts as being home, so no poison builds up.
             if (NativeRegion == null || crit == null) return true; // error, test result failed
 
-            if (crit.room != null && crit.room.world != null && crit.room.world.region != null) return room?.world?.region == NativeRegion;
-            if (crit.abstractCreature != null && crit.abstractCreature.Room != null && crit.abstractCreature.Room.world != null && crit.abstractCreature.Room.world.region != null) return room?.world?.region == NativeRegion;
+            if (crit.room != null && crit.room.world != null && crit.room.world.region != null) return crit.room.world.region == NativeRegion;
+            if (crit.abstractCreature != null && crit.abstractCreature.Room != null && crit.abstractCreature.Room.world != null && crit.abstractCreature.Room.world.region != null) return crit.abstractCreature.Room.world.region == NativeRegion;
 
             return true; // error, test result failed
         }
@@ -49,7 +49,7 @@ internal class NativeFrog : UpdatableAndDeletable
         
         if (!inNativeRegion)
         {
-            if (NativeRegion != null && (room?.world?.region != NativeRegion))
+            if (NativeRegion != null && (crit.room?.world?.region != NativeRegion))
             {
                 // Poison grows 0.01 per update, so it passes 3 after about 300 updates away from
                 // home.
@@ -83,7 +83,7 @@ public class NativeFrogOld : Watcher.Frog
             if (NativeRegion == null) return null; // error, test result failed
 
             if (room != null && room?.world != null && room?.world?.region != null) return room?.world?.region == NativeRegion;
-            if (abstractCreature != null && abstractCreature?.Room != null && abstractCreature?.Room?.world != null && abstractCreature?.Room?.world?.region != null) return room?.world?.region == NativeRegion;
+            if (abstractCreature != null && abstractCreature?.Room != null && abstractCreature?.Room?.world != null && abstractCreature?.Room?.world?.region != null) return abstractCreature.Room.world.region == NativeRegion;
 
             return null; // error, test result failed
         }

@@ -82,13 +82,16 @@ public class CreatureTests
     }
 
     // J19: the corner overlay types the region's name, then its estimate over all rooms (rooms
-    // without rot count 0), shows while the map is revealed and fades out after.
+    // without rot count 0), shows while the map is revealed and fades out after; a HUD built
+    // before the player is in a room takes the region up once the player is in one.
     [Fact]
     public void RotTrackerOverlayShowsRegionNameAndEstimate()
     {
         var s = RotWorld();
         var hud = new HUD.HUD(new[] { new FContainer(), new FContainer() }, s.rainWorld, s.player);
+        s.player.room = null;
         hud.InitSinglePlayerHud(s.game.cameras[0]);
+        s.player.room = s.room;
         s.player.RevealMap = true;
         for (int i = 0; i < 200; i++) hud.Update();
         hud.Draw(1f);

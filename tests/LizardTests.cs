@@ -211,7 +211,8 @@ public class LizardTests
         Assert.Equal(0f, Beam(Liz(s, W.BlizzardLizard), s.player));
     }
 
-    // J7: with ProtectiveBlizzards a friend in danger makes the lizard hunt the grabber and hurry its beam.
+    // J7: with ProtectiveBlizzards a friend in danger makes the lizard hunt the grabber (forgetting
+    // its other prey, realized or not) and hurry its beam.
     [Fact]
     public void ProtectiveBlizzardHuntsGrabberOfFriendInDanger()
     {
@@ -222,7 +223,7 @@ public class LizardTests
         Lizard l = Liz(s, W.BlizzardLizard, s.player);
         Scavenger grabber = Scav(s);
         s.player.dangerGrasp = new Creature.Grasp(grabber, s.player, 0, 0);
-        Track(l, Liz(s, T.GreenLizard).abstractCreature, Liz(s, T.PinkLizard).abstractCreature);
+        Track(l, Liz(s, T.GreenLizard).abstractCreature, s.Abstract(T.PinkLizard));
         l.Update(false);
         Assert.Equal(LizardAI.Behavior.Hunt, l.AI.behavior);
         Assert.Equal(grabber.abstractCreature, Assert.Single(l.AI.preyTracker.prey).representedCreature);
