@@ -550,31 +550,31 @@ namespace WatcherQOL
             }
             // Ripple level starts at 3 outside story sessions and is overridden by the dev max
             // level flag. Below 2 nothing spawns at all.
-            float num = 3f;
+            float rippleLevel = 3f;
             if (self.game.IsStorySession)
             {
-                num = (self.game.session as StoryGameSession).saveState.deathPersistentSaveData.rippleLevel;
+                rippleLevel = (self.game.session as StoryGameSession).saveState.deathPersistentSaveData.rippleLevel;
             }
             if (self.game.Players.Count > 0 && self.game.Players[0].realizedCreature != null && (self.game.Players[0].realizedCreature as Player).devMaxLevelRipple)
             {
-                num = Player.devMaxLevelRippleValue;
+                rippleLevel = Player.devMaxLevelRippleValue;
             }
-            if (num < 2f)
+            if (rippleLevel < 2f)
             {
                 return;
             }
-            int num2 = 50;
+            int maxSpawns = 50;
             if (source == Room.RippleSpawnSource.WarpPoint)
             {
-                num2 = 25;
+                maxSpawns = 25;
             }
             if (source == Room.RippleSpawnSource.Dimension)
             {
                 // The dimension cap scales with room area, capped at 4000 tiles: a 40x30 room
                 // allows 1200 / 80 = 15 spawns, and any room of 4000 tiles or more allows 50.
-                num2 = Math.Min(self.TileWidth * self.TileHeight, 4000) / 80;
+                maxSpawns = Math.Min(self.TileWidth * self.TileHeight, 4000) / 80;
             }
-            if (self.voidSpawns.Count >= num2)
+            if (self.voidSpawns.Count >= maxSpawns)
             {
                 return;
             }
@@ -585,26 +585,26 @@ namespace WatcherQOL
                 spawnType = VoidSpawn.SpawnType.RippleJelly;
             }
 
-            if (num >= 4f && (source == Room.RippleSpawnSource.Ripple || source == Room.RippleSpawnSource.Dimension))
+            if (rippleLevel >= 4f && (source == Room.RippleSpawnSource.Ripple || source == Room.RippleSpawnSource.Dimension))
             {
-                float num3 = 0f;
+                float amoebaChance = 0f;
                 // Amoeba chance is 10% at level 5+, 4% at 4.5+, otherwise 2%, multiplied by
                 // AmoebaOdds. It is forced to 0 in rooms with a spinning top presence and in
                 // ancient urban regions.
-                num3 = (num >= 5f ? 0.1f : ((!(num >= 4.5f)) ? 0.02f : 0.04f)) * AmoebaOdds;
+                amoebaChance = (rippleLevel >= 5f ? 0.1f : ((!(rippleLevel >= 4.5f)) ? 0.02f : 0.04f)) * AmoebaOdds;
                 for (int i = 0; i < self.game.world.spinningTopPresences.Count; i++)
                 {
                     if (self.game.world.spinningTopPresences[i].ghostRoom == self.abstractRoom)
                     {
-                        num3 = 0f;
+                        amoebaChance = 0f;
                         break;
                     }
                 }
                 if (Region.IsAncientUrbanRegion(self.world.name))
                 {
-                    num3 = 0f;
+                    amoebaChance = 0f;
                 }
-                if (Random.value <= num3)
+                if (Random.value <= amoebaChance)
                 {
                     spawnType = VoidSpawn.SpawnType.RippleAmoeba;
                 }
@@ -621,12 +621,12 @@ namespace WatcherQOL
             }
             else if (source == Room.RippleSpawnSource.Dimension)
             {
-                float num4 = Random.value;
-                if (num4 < 0.25f)
+                float behaviorRoll = Random.value;
+                if (behaviorRoll < 0.25f)
                 {
                     voidSpawn.behavior = new VoidSpawn.BezierSwarm(voidSpawn, self);
                 }
-                else if (num4 < 0.55f)
+                else if (behaviorRoll < 0.55f)
                 {
                     // Picks a random exit. If that connection has no abstract room, the spawn
                     // falls back to EggAndAway instead of PassThrough.
@@ -658,7 +658,7 @@ namespace WatcherQOL
             {
                 // Fadeout is counted in ticks. Amoebas last much longer than other spawns, and
                 // other spawns last longer as the ripple level goes up.
-                if (num <= 5f)
+                if (rippleLevel <= 5f)
                 {
                     voidSpawn.timeUntilFadeout = Random.Range(800, 1600);
                 }
@@ -667,11 +667,11 @@ namespace WatcherQOL
                     voidSpawn.timeUntilFadeout = Random.Range(1200, 3600);
                 }
             }
-            else if (num < 3f)
+            else if (rippleLevel < 3f)
             {
                 voidSpawn.timeUntilFadeout = Random.Range(40, 200);
             }
-            else if (num < 4f)
+            else if (rippleLevel < 4f)
             {
                 voidSpawn.timeUntilFadeout = Random.Range(200, 400);
             }
@@ -723,11 +723,11 @@ namespace WatcherQOL
             // lastPositions array.
             if (self.isCamo && self.rippleLevel >= 3f && self.rippleLevel < 5f && !AtDefault(Options.RippleSpawnrate))
             {
-                int num = Mathf.Min(80, self.lastPositions.Length - 1);
-                int num2 = Mathf.Min(40, self.lastPositions.Length - 1);
-                if (Vector2.Distance(self.mainBodyChunk.pos, self.lastPositions[num]) > 50f && Random.value < 0.002f * RippleSpawnrate)
+                int farIndex = Mathf.Min(80, self.lastPositions.Length - 1);
+                int nearCount = Mathf.Min(40, self.lastPositions.Length - 1);
+                if (Vector2.Distance(self.mainBodyChunk.pos, self.lastPositions[farIndex]) > 50f && Random.value < 0.002f * RippleSpawnrate)
                 {
-                    int index = Random.Range(0, num2);
+                    int index = Random.Range(0, nearCount);
                     self.room.MaterializeRippleSpawn(self.lastPositions[index], Room.RippleSpawnSource.PlayerTrail);
                 }
             }
@@ -2371,16 +2371,16 @@ namespace WatcherQOL
                 if (self.lizard.blizzardModule.beamTimer == 0 && (creature = FriendInDanger(self)) != null && self.VisualContact(creature.mainBodyChunk) && creature != self.lizard)
                 {
                     self.lizard.blizzardModule.targetInViewTime = Mathf.Min(self.lizard.blizzardModule.targetInViewTime + 10, 220);
-                    float num385 = Vector2.Distance(creature.mainBodyChunk.pos, self.lizard.firstChunk.pos);
-                    float num386 = Mathf.Min(self.lizard.blizzardModule.targetInViewTime / 220f, 1f);
-                    if (num385 < 1200f && Random.value < 0.03 * num386)
+                    float distance = Vector2.Distance(creature.mainBodyChunk.pos, self.lizard.firstChunk.pos);
+                    float viewFraction = Mathf.Min(self.lizard.blizzardModule.targetInViewTime / 220f, 1f);
+                    if (distance < 1200f && Random.value < 0.03 * viewFraction)
                     {
                         self.lizard.blizzardModule.beamTimer = 1;
                         self.lizard.room.AddObject(new ShockWave(self.lizard.firstChunk.pos, 530f, 0.045f, 9, false));
                         self.lizard.room.PlaySound(WatcherEnums.WatcherSoundID.BlizLiz_Pop, self.lizard.firstChunk.pos, 0.5f, 1f);
                         self.lizard.room.PlaySound(WatcherEnums.WatcherSoundID.BlizLiz_Charge, self.lizard.firstChunk.pos, 1f, 1f);
                     }
-                    else if (num385 >= 1200f && Random.value < 0.05 * num386)
+                    else if (distance >= 1200f && Random.value < 0.05 * viewFraction)
                     {
                         self.lizard.blizzardModule.beamTimer = 1;
                         self.lizard.room.AddObject(new ShockWave(self.lizard.firstChunk.pos, 530f, 0.045f, 9, false));
