@@ -257,12 +257,12 @@ namespace WatcherQOL
                 }
                 // Story kill scores take priority. Only a 0 falls back to the sandbox table. Any
                 // exception gives 0 so that scoring never breaks the kill event.
-                int num = StoryGameStatisticsScreen.GetNonSandboxKillscore(iconData.critType);
-                if (num == 0 && MultiplayerUnlocks.SandboxUnlockForSymbolData(iconData) is MultiplayerUnlocks.SandboxUnlockID ID)
+                int score = StoryGameStatisticsScreen.GetNonSandboxKillscore(iconData.critType);
+                if (score == 0 && MultiplayerUnlocks.SandboxUnlockForSymbolData(iconData) is MultiplayerUnlocks.SandboxUnlockID ID)
                 {
-                    num = KillScores()[ID.Index];
+                    score = KillScores()[ID.Index];
                 }
-                return num;
+                return score;
             }
             catch { }
             return 0;
@@ -1856,19 +1856,19 @@ namespace WatcherQOL
                 try
                 {
                     IconSymbol.IconSymbolData iconData = (ticker as StoryGameStatisticsScreen.KillsTable.KillTicker).symbol.iconData;
-                    int num = 0;
+                    int score = 0;
                     try
                     {
-                        num = StoryGameStatisticsScreen.GetNonSandboxKillscore(iconData.critType);
+                        score = StoryGameStatisticsScreen.GetNonSandboxKillscore(iconData.critType);
                     }
                     catch 
                     {
                     }
-                    if (num == 0)
+                    if (score == 0)
                     {
-                        num = KillScore(iconData);
+                        score = KillScore(iconData);
                     }
-                    self.scoreKeeper.AddScoreAdder(num, ticker.getToValue);
+                    self.scoreKeeper.AddScoreAdder(score, ticker.getToValue);
                 }
                 catch {
                 }
@@ -1933,14 +1933,14 @@ namespace WatcherQOL
                 try
                 {
                     IconSymbol.IconSymbolData symb = CreatureSymbol.SymbolDataFromCreature(victim.abstractCreature);
-                    int val = 0;
+                    int score = 0;
                     try
                     {
-                        val = KillScore(symb);
+                        score = KillScore(symb);
                     }
                     catch { }
 
-                    AddCurrentCycleScore(self.room.game, val, symb, (int)(Options.KillDelay.Value * 40));
+                    AddCurrentCycleScore(self.room.game, score, symb, (int)(Options.KillDelay.Value * 40));
                 }
                 catch
                 {
@@ -1978,10 +1978,10 @@ namespace WatcherQOL
         {
             if (((self.abstractCreature.world.game.session as StoryGameSession) is StoryGameSession story)&& Plugin.ScoreGalore)
             {
-                int num = story.saveState.totFood;
+                int foodBefore = story.saveState.totFood;
                 orig(self, add);
-                int num2 = story.saveState.totFood;
-                AddCurrentCycleScore(story.game, num2 - num, Menu.Menu.MenuRGB(Menu.Menu.MenuColors.MediumGrey), stacks:true);
+                int foodAfter = story.saveState.totFood;
+                AddCurrentCycleScore(story.game, foodAfter - foodBefore, Menu.Menu.MenuRGB(Menu.Menu.MenuColors.MediumGrey), stacks:true);
             }
             else
             orig(self, add);
@@ -1996,10 +1996,10 @@ namespace WatcherQOL
             }
             if ((self.abstractCreature.world.game.session as StoryGameSession) is StoryGameSession story)
             {
-                int num = story.saveState.totFood;
+                int foodBefore = story.saveState.totFood;
                 orig(self, sub);
-                int num2 = story.saveState.totFood;
-                AddCurrentCycleScore(story.game, num2 - num, new Color(0.61f, 0.83f, 0.16f), stacks: true);
+                int foodAfter = story.saveState.totFood;
+                AddCurrentCycleScore(story.game, foodAfter - foodBefore, new Color(0.61f, 0.83f, 0.16f), stacks: true);
             }
             else
                 orig(self, sub);
@@ -2011,14 +2011,14 @@ namespace WatcherQOL
                 return;
             if (self.playerSessionRecords != null && self.playerSessionRecords.Length > 0 && self.playerSessionRecords[0] != null)
             {
-                // Each 2400 ticks of session time takes 1 point. currentCycleTime - num is
-                // negative here, so the score goes down. currentCycleTime is reset for a new cycle
-                // with the cycle score, when the HUD starts.
-                int num = self.playerSessionRecords[0].time / 2400;
-                if (currentCycleTime < num)
+                // Each 2400 ticks of session time takes 1 point. currentCycleTime - elapsedMinutes
+                // is negative here, so the score goes down. currentCycleTime is reset for a new
+                // cycle with the cycle score, when the HUD starts.
+                int elapsedMinutes = self.playerSessionRecords[0].time / 2400;
+                if (currentCycleTime < elapsedMinutes)
                 {
-                    AddCurrentCycleScore(self.game, currentCycleTime - num, new Color(0.66f, 0.6f, 0.6f), stacks: true); //gray
-                    currentCycleTime = num;
+                    AddCurrentCycleScore(self.game, currentCycleTime - elapsedMinutes, new Color(0.66f, 0.6f, 0.6f), stacks: true); //gray
+                    currentCycleTime = elapsedMinutes;
                 }
             }
         }
@@ -2106,8 +2106,8 @@ namespace WatcherQOL
         {
             orig(self, package);
             if (!Options.ShowSleepScreen.Value || !Plugin.ScoreGalore) return;
-            int endgamstuff = self.endgameTokens?.tokens.Count ?? 0;
-            Vector2 vector = new Vector2(self.LeftHandButtonsPosXAdd, 28f + 40f * Mathf.Ceil(endgamstuff / 5f));
+            int endgameTokenCount = self.endgameTokens?.tokens.Count ?? 0;
+            Vector2 vector = new Vector2(self.LeftHandButtonsPosXAdd, 28f + 40f * Mathf.Ceil(endgameTokenCount / 5f));
             if (self.manager.rainWorld.ExpeditionMode && self.expPassage != null)
             {
                 vector.y += 59f;
@@ -2125,9 +2125,9 @@ namespace WatcherQOL
             self.pages[0].subObjects.Add(new ScoreTicker(self.pages[0], vector + new Vector2(0f, 60f), self.Translate("Cycle :"))
             {
                 start = 0,
-                end = (int)newScore,
+                end = newScore,
                 fmtAdd = true,
-                numberColor = ScoreTextColor((int)newScore, (int)newAvg),
+                numberColor = ScoreTextColor(newScore, newAvg),
             });
             // The total animates up from the previous total (total minus this cycle) to the new
             // total. The negative clocks stagger each ticker's start.
@@ -2139,7 +2139,7 @@ namespace WatcherQOL
             });
             self.pages[0].subObjects.Add(new ScoreTicker(self.pages[0], vector, self.Translate("Average :"))
             {
-                start = (int)newAvg,
+                start = newAvg,
                 end = avg,
                 animationClock = -120,
             });
@@ -2166,7 +2166,7 @@ namespace WatcherQOL
             // AddBkgIllustration clears it.
             if (box != null && box.Checked && self.manager.rainWorld.progression.IsThereASavedGame(storyGameCharacter))
             {
-                h(self);
+                SetCustomColors(self);
                 self.manager.arenaSitting = null;
                 self.manager.rainWorld.progression.currentSaveState = null;
                 self.manager.rainWorld.progression.miscProgressionData.currentlySelectedSinglePlayerSlugcat = storyGameCharacter;
@@ -2217,7 +2217,7 @@ namespace WatcherQOL
             }
             viewStats = null;
         }
-        internal static void h(SlugcatSelectMenu self)
+        internal static void SetCustomColors(SlugcatSelectMenu self)
         {
             PlayerProgression.MiscProgressionData miscProgressionData = self.manager.rainWorld.progression.miscProgressionData;
             string value = self.slugcatColorOrder[self.slugcatPageIndex].value;
