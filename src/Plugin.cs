@@ -1084,8 +1084,7 @@ namespace WatcherQOL
 
         private bool RegionState_InfectRegionRoomWithSentientRot(On.RegionState.orig_InfectRegionRoomWithSentientRot orig, RegionState self, float amount, string roomName)
         {
-            bool result = orig(self, amount, roomName);
-            return result;
+            return orig(self, amount, roomName);
         }
 
         public bool IsOuterRim(string region) => region.ToLower() == "wora";
@@ -1226,8 +1225,8 @@ namespace WatcherQOL
                         // Drain per tick depends on the leech kind and scales with the current
                         // poison, with a floor of 0.05. The amount removed from the player is
                         // re-injected into the leech.
-                        float num6 = ((self.jungleLeech) ? (10f / 3600f) : (self.seaLeech ? (0.14f / 180f) : (0.064f / 360f))) * Mathf.Max(player.injectedPoison, 0.05f);
-                        player.injectedPoison = Mathf.Max(player.injectedPoison - num6, 0f);
+                        float drain = ((self.jungleLeech) ? (10f / 3600f) : (self.seaLeech ? (0.14f / 180f) : (0.064f / 360f))) * Mathf.Max(player.injectedPoison, 0.05f);
+                        player.injectedPoison = Mathf.Max(player.injectedPoison - drain, 0f);
                         self.InjectPoison(inject - player.injectedPoison, player.injectedPoisonColor);
                     }
                 }
@@ -2409,9 +2408,9 @@ namespace WatcherQOL
                 if (!self.AI.UnpleasantFallRisk(self.room.GetTilePosition(self.mainBodyChunk.pos)))
                 {
                     Vector2 a2 = Vector2.Lerp(RWCustom.Custom.DirVec(self.mainBodyChunk.pos, a), RWCustom.Custom.DirVec(self.bodyChunks[1].pos, self.bodyChunks[0].pos), 0.5f);
-                    self.mainBodyChunk.vel += a2 * 4f * (float)self.LegsGripping;
-                    self.bodyChunks[1].vel -= a2 * 2f * (float)self.LegsGripping;
-                    self.bodyChunks[2].vel -= a2 * 2f * (float)self.LegsGripping;
+                    self.mainBodyChunk.vel += a2 * 4f * self.LegsGripping;
+                    self.bodyChunks[1].vel -= a2 * 2f * self.LegsGripping;
+                    self.bodyChunks[2].vel -= a2 * 2f * self.LegsGripping;
                 }
                 self.JawOpen = 1f;
                 return 0f;
@@ -2426,11 +2425,10 @@ namespace WatcherQOL
             if (!Plugin.PoisonHeal) return;
             if (self.injectedPoison > 0f)
             {
-                float inject = self.injectedPoison;
                 // Poison decays in proportion to the current amount, with a floor of 0.05 so that
                 // small amounts still clear.
-                float divide = 0.0006277778f * Mathf.Max(self.injectedPoison, 0.05f);
-                self.injectedPoison = Mathf.Max(self.injectedPoison - divide, 0f);
+                float decay = 0.0006277778f * Mathf.Max(self.injectedPoison, 0.05f);
+                self.injectedPoison = Mathf.Max(self.injectedPoison - decay, 0f);
             }
         }
 
@@ -2515,18 +2513,18 @@ namespace WatcherQOL
             {
                 self.shieldSpinSpeed = Mathf.MoveTowards(self.shieldSpinSpeed, 0f, 0.01f);
             }
-            float num = Mathf.Min((float)self.beamTimer / 85f, 1f);
+            float chargeIntensity = Mathf.Min(self.beamTimer / 85f, 1f);
             if (self.beamTimer > 85 || self.beamTimer == 0 || (self.lizard.Consious && self.lizard.AI != null && self.lizard.AI.preyTracker.MostAttractivePrey == null && self.lizard.grasps[0] == null))
             {
-                num = 0f;
+                chargeIntensity = 0f;
             }
             else
             {
-                num = Mathf.Pow(num, 3f) * 2f;
-                if (UnityEngine.Random.value < num * 0.4f)
+                chargeIntensity = Mathf.Pow(chargeIntensity, 3f) * 2f;
+                if (UnityEngine.Random.value < chargeIntensity * 0.4f)
                 {
                     Vector2 a = self.lizard.firstChunk.pos + RWCustom.Custom.DirVec(self.lizard.bodyChunks[1].pos, self.lizard.firstChunk.pos) * 40f;
-                    self.lizard.room.AddObject(new ShockWave(a, 50f + 50f * num, 0.005f + 0.04f * num, 5, false));
+                    self.lizard.room.AddObject(new ShockWave(a, 50f + 50f * chargeIntensity, 0.005f + 0.04f * chargeIntensity, 5, false));
                 }
             }
             self.beamSound.Update();
@@ -2542,16 +2540,16 @@ namespace WatcherQOL
                     if (self.lizard.room.updateList[i] is CosmeticSprite && !(self.lizard.room.updateList[i] is Smoke.SmokeSystem))
                     {
                         var cosm = self.lizard.room.updateList[i] as CosmeticSprite;
-                        float num2 = 0.5f;
+                        float pushStrength = 0.5f;
                         Vector2 v = RWCustom.Custom.DirVec(self.lizard.bodyChunks[1].pos + Random.insideUnitCircle * 20f, cosm.pos);
                         if (Vector2.Distance(self.lizard.bodyChunks[1].pos, cosm.pos) > 20f)
                         {
                             float d = Vector2.Distance(self.lizard.bodyChunks[1].pos, cosm.pos);
                             if (d < 300f)
                             {
-                                num2 *= 1f - d / 300f;
-                                cosm.vel += RWCustom.Custom.PerpendicularVector(v) * self.shieldSpinSpeed * num2 * 3f;
-                                cosm.vel += v * -2.5f * num2;
+                                pushStrength *= 1f - d / 300f;
+                                cosm.vel += RWCustom.Custom.PerpendicularVector(v) * self.shieldSpinSpeed * pushStrength * 3f;
+                                cosm.vel += v * -2.5f * pushStrength;
                             }
                         }
                     }
@@ -2579,7 +2577,7 @@ namespace WatcherQOL
                     Vector2 vector = self.RayTraceBeamHitPos();
                     endPos = vector;
                     Vector2 a = RWCustom.Custom.DirVec(self.lizard.bodyChunks[0].pos, vector);
-                    float num3 = Vector2.Distance(self.lizard.bodyChunks[0].pos, vector);
+                    float beamLength = Vector2.Distance(self.lizard.bodyChunks[0].pos, vector);
                     for (int i = 0; i < 5; i++)
                     {
                         self.breathSmoke.EmitSmoke(self.lizard.firstChunk.pos, RWCustom.Custom.DirVec(self.lizard.bodyChunks[1].pos, self.lizard.bodyChunks[0].pos) * (30f + 20f * Random.value) + Random.insideUnitCircle * 10f, Random.value < 0.5f, 50f);
@@ -2593,18 +2591,18 @@ namespace WatcherQOL
                         if (self.lizard.room.abstractRoom.creatures[i].realizedCreature != null && self.lizard.room.abstractRoom.creatures[i].realizedCreature != self.lizard)
                         {
                             Creature creature = self.lizard.room.abstractRoom.creatures[i].realizedCreature;
-                            float num4 = 1000f;
-                            int num5 = -1;
+                            float closestDistance = 1000f;
+                            int closestChunk = -1;
                             for (int j = 0; j < creature.bodyChunks.Length; j++)
                             {
-                                float num6 = Vector2.Distance(RWCustom.Custom.ClosestPointOnLineSegment(self.lizard.bodyChunks[0].pos, vector, creature.bodyChunks[j].pos), creature.bodyChunks[j].pos) - creature.bodyChunks[j].rad;
-                                if (num6 < num4)
+                                float chunkDistance = Vector2.Distance(RWCustom.Custom.ClosestPointOnLineSegment(self.lizard.bodyChunks[0].pos, vector, creature.bodyChunks[j].pos), creature.bodyChunks[j].pos) - creature.bodyChunks[j].rad;
+                                if (chunkDistance < closestDistance)
                                 {
-                                    num4 = num6;
-                                    num5 = j;
+                                    closestDistance = chunkDistance;
+                                    closestChunk = j;
                                 }
                             }
-                            if (num5 != -1 && num4 < 10f && Vector2.Distance(self.lizard.bodyChunks[0].pos, creature.bodyChunks[num5].pos) < num3)
+                            if (closestChunk != -1 && closestDistance < 10f && Vector2.Distance(self.lizard.bodyChunks[0].pos, creature.bodyChunks[closestChunk].pos) < beamLength)
                             {
                                 if (creature is Player player)
                                 {
@@ -2613,7 +2611,7 @@ namespace WatcherQOL
                                     // and players in ripplespace.
                                     if ((!ProtectiveBlizzards && !TamedBlizzardLizardFix || !IsFriend(self.lizard, player)) && (!InShelter(self.lizard) || !BlizzardShelterFix) && Random.value < 0.2f && !InRipplespace(player))
                                     {
-                                        creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[num5], null, Creature.DamageType.Explosion, 1.5f, 0f);
+                                        creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Explosion, 1.5f, 0f);
                                     }
                                 }
                                 else if (Random.value < 0.2f)
@@ -2626,27 +2624,27 @@ namespace WatcherQOL
                                         // 2. Anything else takes an electric 0.1.
                                         if (friendInDanger != null && friendInDanger != self.lizard && creature == friendInDanger)
                                         {
-                                            creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[num5], null, Creature.DamageType.Explosion, 0.35f, 2f);
+                                            creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Explosion, 0.35f, 2f);
                                         }
                                         else if (GetFriend(self.lizard) is Creature crit && crit.dead && killer != null && (!killer.dead || killer is Scavenger) && !killer.abstractCreature.InDen)
                                         {
-                                            creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[num5], null, Creature.DamageType.Explosion, 2f, 2f);
+                                            creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Explosion, 2f, 2f);
                                         }
                                         else
                                         {
-                                            creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[num5], null, Creature.DamageType.Electric, 0.1f, 0f);
+                                            creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Electric, 0.1f, 0f);
                                         }
                                     }
                                     else
                                     {
-                                        creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[num5], null, Creature.DamageType.Electric, 0.1f, 0f);
+                                        creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Electric, 0.1f, 0f);
                                     }
                                 }
                                 for (int k = 0; k < 2; k++)
                                 {
-                                    self.breathSmoke.EmitSmoke(creature.bodyChunks[num5].pos, Random.insideUnitCircle * 15f, Random.value < 0.5f, 30f);
+                                    self.breathSmoke.EmitSmoke(creature.bodyChunks[closestChunk].pos, Random.insideUnitCircle * 15f, Random.value < 0.5f, 30f);
                                 }
-                                endPos = creature.bodyChunks[num5].pos;
+                                endPos = creature.bodyChunks[closestChunk].pos;
                             }
                         }
                     }
@@ -2655,10 +2653,10 @@ namespace WatcherQOL
                         if (self.lizard.room.updateList[i] is CosmeticSprite && !(self.lizard.room.updateList[i] is Smoke.SmokeSystem))
                         {
                             var cosmeticSprite = self.lizard.room.updateList[i] as CosmeticSprite;
-                            float num7 = Vector2.Distance(RWCustom.Custom.ClosestPointOnLineSegment(self.lizard.bodyChunks[0].pos, vector, cosmeticSprite.pos), cosmeticSprite.pos);
-                            if (num7 < 100f)
+                            float spriteDistance = Vector2.Distance(RWCustom.Custom.ClosestPointOnLineSegment(self.lizard.bodyChunks[0].pos, vector, cosmeticSprite.pos), cosmeticSprite.pos);
+                            if (spriteDistance < 100f)
                             {
-                                cosmeticSprite.vel += a * 5f * (1f - num7 / 100f);
+                                cosmeticSprite.vel += a * 5f * (1f - spriteDistance / 100f);
                             }
                         }
                     }
