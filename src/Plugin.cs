@@ -839,35 +839,35 @@ namespace WatcherQOL
             }
         }
 
-        private float? GetInfectProgress(RegionState item)
+        private float? GetInfectProgress(RegionState regionState)
         {
-            if (item == null)
+            if (regionState == null)
             {
                 return null;
             }
-            if (item.sentientRotProgression == null)
+            if (regionState.sentientRotProgression == null)
             {
                 return null;
             }
             float infect = 0f;
-            foreach (KeyValuePair<string, RegionState.SentientRotState> item2 in item.sentientRotProgression)
+            foreach (KeyValuePair<string, RegionState.SentientRotState> roomRot in regionState.sentientRotProgression)
             {
-                if (item2.Value == null)
+                if (roomRot.Value == null)
                 {
                     continue;
                 }
-                infect += item2.Value.rotIntensity * (Region.IsWatcherVanillaRegion(item.regionName) ? 2f : 1f);
+                infect += roomRot.Value.rotIntensity * (Region.IsWatcherVanillaRegion(regionState.regionName) ? 2f : 1f);
             }
             // The empty check comes after the loop and before the division, so an empty
             // progression returns null rather than dividing by zero.
-            if (item.sentientRotProgression.Count == 0)
+            if (regionState.sentientRotProgression.Count == 0)
             {
                 return null;
             }
             // Average rot intensity across tracked rooms, times 100 for a percentage. Vanilla
             // regions count double, so two rooms at 0.3 and 0.5 give (0.6 + 1.0) / 2 * 100 = 80,
             // against 40 for a non-vanilla region.
-            return infect / item.sentientRotProgression.Count * 100f;
+            return infect / regionState.sentientRotProgression.Count * 100f;
         }
         private bool BombExists(PrinceBehavior behavior)
         {
@@ -973,16 +973,16 @@ namespace WatcherQOL
                         {
                             if (!self.giftTalk && self.WillingToInspectItem(self.prince.room.socialEventRecognizer.ownedItemsOnGround[i].item))
                             {
-                                PhysicalObject item2 = self.prince.room.socialEventRecognizer.ownedItemsOnGround[i].item;
-                                if (item2 == null)
+                                PhysicalObject gift = self.prince.room.socialEventRecognizer.ownedItemsOnGround[i].item;
+                                if (gift == null)
                                 {
                                     continue;
                                 }
                                 // Gifts more than 40 units away from the prince (in abstract tile
                                 // coordinates) are ignored.
-                                if (item2.abstractPhysicalObject != null && self.prince.abstractPhysicalObject != null && Vector2.Distance(new Vector2(item2.abstractPhysicalObject.pos.x, item2.abstractPhysicalObject.pos.y), new Vector2(self.prince.abstractPhysicalObject.pos.x, self.prince.abstractPhysicalObject.pos.y)) > 40) continue;
+                                if (gift.abstractPhysicalObject != null && self.prince.abstractPhysicalObject != null && Vector2.Distance(new Vector2(gift.abstractPhysicalObject.pos.x, gift.abstractPhysicalObject.pos.y), new Vector2(self.prince.abstractPhysicalObject.pos.x, self.prince.abstractPhysicalObject.pos.y)) > 40) continue;
                                 if (self.giftTalk || self.paralyzed || !self.hasNoticedPlayer || !self.saidHello) continue;
-                                else if (item2 is Creature crit)
+                                else if (gift is Creature crit)
                                 {
                                     if (crit.dead)
                                     {
@@ -1019,14 +1019,14 @@ namespace WatcherQOL
                                 }
                                 else
                                 {
-                                    if (item2 is DataPearl dataPearl)
+                                    if (gift is DataPearl dataPearl)
                                     {
                                         if (dataPearl.AbstractPearl.dataPearlType == DataPearl.AbstractDataPearl.DataPearlType.CC)
                                         {
                                             self.dialogBox.Interrupt(self.Translate("what is this"), 0);
                                         }
                                     }
-                                    if (item2 is SpinToy sp)
+                                    if (gift is SpinToy sp)
                                     {
                                         self.dialogBox.Interrupt(self.Translate("Friend, what have you brought?"), 60);
                                         self.dialogBox.NewMessage(self.Translate("This item appears to be unique."), 60);
@@ -1046,7 +1046,7 @@ namespace WatcherQOL
                                 // loop does not step i back, so the next item shifts into slot i
                                 // and is skipped this update.
                                 self.giftTalk = true;
-                                self.lookPoint = item2?.firstChunk?.pos ?? default;
+                                self.lookPoint = gift?.firstChunk?.pos ?? default;
                                 self.prince.room.socialEventRecognizer.ownedItemsOnGround.RemoveAt(i);
                             }
                         }
@@ -1073,9 +1073,9 @@ namespace WatcherQOL
                 return null;
             }
             float infect = 0f;
-            foreach (KeyValuePair<string, RegionState.SentientRotState> item2 in world.regionState.sentientRotProgression)
+            foreach (KeyValuePair<string, RegionState.SentientRotState> roomRot in world.regionState.sentientRotProgression)
             {
-                infect += item2.Value.rotIntensity;
+                infect += roomRot.Value.rotIntensity;
             }
             // Unlike the RegionState overload, this one has no vanilla weighting and no *100, and
             // an empty dictionary divides 0 by 0 and gives NaN, not null.
@@ -1137,37 +1137,36 @@ namespace WatcherQOL
                     {
                         LogDebug("weird");
                     }
-                    if (item?.grabbed?.graphicsModule is GraphicsModule init && init.rippleMaskSide != 0)
+                    if (item?.grabbed?.graphicsModule is GraphicsModule graphics && graphics.rippleMaskSide != 0)
                     {
-                        RippleHybridVFX.RippleSide temp = item.grabbed.graphicsModule.rippleMaskSide;
-                        switch (temp)
+                        RippleHybridVFX.RippleSide previousSide = graphics.rippleMaskSide;
+                        switch (previousSide)
                         {
                             case RippleHybridVFX.RippleSide.Both:
-                                init.rippleMaskSide = RippleHybridVFX.RippleSide.Cosmetic;
+                                graphics.rippleMaskSide = RippleHybridVFX.RippleSide.Cosmetic;
                                 break;
                             case RippleHybridVFX.RippleSide.Cosmetic:
-                                init.rippleMaskSide = RippleHybridVFX.RippleSide.Gameplay;
+                                graphics.rippleMaskSide = RippleHybridVFX.RippleSide.Gameplay;
                                 break;
                             case RippleHybridVFX.RippleSide.Gameplay:
-                                init.rippleMaskSide = RippleHybridVFX.RippleSide.Cosmetic;
+                                graphics.rippleMaskSide = RippleHybridVFX.RippleSide.Cosmetic;
                                 break;
                         }
 
-                        item.grabbed.graphicsModule.ActivateRippleHybrid(item.grabbed.graphicsModule.rippleActivationTime, temp);
+                        graphics.ActivateRippleHybrid(graphics.rippleActivationTime, previousSide);
                     }
-                    if (item?.grabbed?.graphicsModule is GraphicsModule initt && initt.rippleHybridState != 0)
+                    if (item?.grabbed?.graphicsModule is GraphicsModule hybridGraphics && hybridGraphics.rippleHybridState != 0)
                     {
-                        RippleHybridVFX.HybridState temp = item.grabbed.graphicsModule.rippleHybridState;
-                        switch (temp)
+                        switch (hybridGraphics.rippleHybridState)
                         {
                             case RippleHybridVFX.HybridState.Off:
-                                initt.rippleHybridState = RippleHybridVFX.HybridState.Cosmetic;
+                                hybridGraphics.rippleHybridState = RippleHybridVFX.HybridState.Cosmetic;
                                 break;
                             case RippleHybridVFX.HybridState.Cosmetic:
-                                initt.rippleHybridState = RippleHybridVFX.HybridState.Gameplay;
+                                hybridGraphics.rippleHybridState = RippleHybridVFX.HybridState.Gameplay;
                                 break;
                             case RippleHybridVFX.HybridState.Gameplay:
-                                initt.rippleHybridState = RippleHybridVFX.HybridState.Cosmetic;
+                                hybridGraphics.rippleHybridState = RippleHybridVFX.HybridState.Cosmetic;
                                 break;
                         }
                     }
@@ -1580,10 +1579,10 @@ namespace WatcherQOL
             {
                 for (int j = predator.abstractCreature.abstractAI.RealAI.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                 {
-                    Tracker.CreatureRepresentation trackedPrey2 = predator.abstractCreature.abstractAI.RealAI.preyTracker.GetTrackedPrey(j);
-                    if (trackedPrey2.representedCreature != prey.abstractCreature)
+                    Tracker.CreatureRepresentation trackedPrey = predator.abstractCreature.abstractAI.RealAI.preyTracker.GetTrackedPrey(j);
+                    if (trackedPrey.representedCreature != prey.abstractCreature)
                     {
-                        predator.abstractCreature.abstractAI.RealAI.preyTracker.ForgetPrey(trackedPrey2.representedCreature);
+                        predator.abstractCreature.abstractAI.RealAI.preyTracker.ForgetPrey(trackedPrey.representedCreature);
                     }
                 }
             }
@@ -1597,10 +1596,10 @@ namespace WatcherQOL
             {
                 for (int j = predator.AI.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                 {
-                    Tracker.CreatureRepresentation trackedPrey2 = predator.AI.preyTracker.GetTrackedPrey(j);
-                    if (trackedPrey2.representedCreature != prey.abstractCreature)
+                    Tracker.CreatureRepresentation trackedPrey = predator.AI.preyTracker.GetTrackedPrey(j);
+                    if (trackedPrey.representedCreature != prey.abstractCreature)
                     {
-                        predator.AI.preyTracker.ForgetPrey(trackedPrey2.representedCreature);
+                        predator.AI.preyTracker.ForgetPrey(trackedPrey.representedCreature);
                     }
                 }
             }
@@ -1615,10 +1614,10 @@ namespace WatcherQOL
             {
                 for (int j = predator.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                 {
-                    Tracker.CreatureRepresentation trackedPrey2 = predator.preyTracker.GetTrackedPrey(j);
-                    if (trackedPrey2.representedCreature != prey.abstractCreature)
+                    Tracker.CreatureRepresentation trackedPrey = predator.preyTracker.GetTrackedPrey(j);
+                    if (trackedPrey.representedCreature != prey.abstractCreature)
                     {
-                        predator.preyTracker.ForgetPrey(trackedPrey2.representedCreature);
+                        predator.preyTracker.ForgetPrey(trackedPrey.representedCreature);
                     }
                 }
             }
@@ -1686,17 +1685,17 @@ namespace WatcherQOL
                         {
                             for (int j = self.AI.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                             {
-                                Tracker.CreatureRepresentation trackedPrey2 = self.AI.preyTracker.GetTrackedPrey(j);
-                                if (trackedPrey2.representedCreature != friendInDanger.abstractCreature)
+                                Tracker.CreatureRepresentation trackedPrey = self.AI.preyTracker.GetTrackedPrey(j);
+                                if (trackedPrey.representedCreature != friendInDanger.abstractCreature)
                                 {
-                                    LogDebug($"Friend in danger, no longer tracking: {trackedPrey2.representedCreature.creatureTemplate.name}");
-                                    self.AI.preyTracker.ForgetPrey(trackedPrey2.representedCreature);
+                                    LogDebug($"Friend in danger, no longer tracking: {trackedPrey.representedCreature.creatureTemplate.name}");
+                                    self.AI.preyTracker.ForgetPrey(trackedPrey.representedCreature);
                                 }
                             }
                         }
 
-                        Tracker.CreatureRepresentation creatureRepresentation2 = self.AI.CreateTrackerRepresentationForCreature(friendInDanger.abstractCreature);
-                        self.AI.preyTracker.AddPrey(creatureRepresentation2);
+                        Tracker.CreatureRepresentation creatureRepresentation = self.AI.CreateTrackerRepresentationForCreature(friendInDanger.abstractCreature);
+                        self.AI.preyTracker.AddPrey(creatureRepresentation);
                         self.AI.preyTracker.frustration = 10f;
                         self.AI.behavior = LizardAI.Behavior.Hunt;
                     }
@@ -1713,16 +1712,16 @@ namespace WatcherQOL
                                     {
                                         for (int j = self.AI.preyTracker.TotalTrackedPrey - 1; j >= 0; j--)
                                         {
-                                            Tracker.CreatureRepresentation trackedPrey2 = self.AI.preyTracker.GetTrackedPrey(j);
-                                            if (trackedPrey2.representedCreature.creatureTemplate.type != CreatureTemplate.Type.Scavenger)
+                                            Tracker.CreatureRepresentation trackedPrey = self.AI.preyTracker.GetTrackedPrey(j);
+                                            if (trackedPrey.representedCreature.creatureTemplate.type != CreatureTemplate.Type.Scavenger)
                                             {
-                                                self.AI.preyTracker.ForgetPrey(trackedPrey2.representedCreature);
+                                                self.AI.preyTracker.ForgetPrey(trackedPrey.representedCreature);
                                             }
                                         }
                                     }
 
-                                    Tracker.CreatureRepresentation creatureRepresentation2 = self.AI.CreateTrackerRepresentationForCreature(creature);
-                                    self.AI.preyTracker.AddPrey(creatureRepresentation2);
+                                    Tracker.CreatureRepresentation creatureRepresentation = self.AI.CreateTrackerRepresentationForCreature(creature);
+                                    self.AI.preyTracker.AddPrey(creatureRepresentation);
                                     self.AI.preyTracker.frustration = 10f;
                                     self.AI.behavior = LizardAI.Behavior.Hunt;
                                 }
