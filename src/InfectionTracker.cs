@@ -170,22 +170,22 @@ public class InfectionTracker : HUD.HudPart
         infectionText.x = Mypos.x;
         infectionText.y = Mypos.y;
 
-        float num = Mathf.Lerp(lastAlpha, alpha, timeStacker);
+        float shownAlpha = Mathf.Lerp(lastAlpha, alpha, timeStacker);
         bool reachedEnd = rName.currenttext.Length == rName.text.Length;
         // Text is drawn at half alpha until the whole name has been typed.
-        infectionText.alpha = num * (reachedEnd ? 1f : 0.5f);
+        infectionText.alpha = shownAlpha * (reachedEnd ? 1f : 0.5f);
 
         darkGradient.x = Mypos.x;
         darkGradient.y = Mypos.y;
 
-        darkGradient.scale = Mathf.Lerp(35f, 40f, num) / 16f;
+        darkGradient.scale = Mathf.Lerp(35f, 40f, shownAlpha) / 16f;
 
-        float num2 = Mathf.Lerp(lastBump, bump, timeStacker);
-        darkGradient.alpha = 0.17f * Mathf.Pow(num, 2f) + 0.1f * num2 * (reachedEnd ? 1f : 0.5f);
+        float shownBump = Mathf.Lerp(lastBump, bump, timeStacker);
+        darkGradient.alpha = 0.17f * Mathf.Pow(shownAlpha, 2f) + 0.1f * shownBump * (reachedEnd ? 1f : 0.5f);
         lightGradient.x = Mypos.x;
         lightGradient.y = Mypos.y;
-        lightGradient.scale = Mathf.Lerp(40f, 50f, Mathf.Pow(num2, 2f)) / 16f;
-        lightGradient.alpha = num2 * 0.2f;
+        lightGradient.scale = Mathf.Lerp(40f, 50f, Mathf.Pow(shownBump, 2f)) / 16f;
+        lightGradient.alpha = shownBump * 0.2f;
     }
 
     public override void ClearSprites()

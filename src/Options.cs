@@ -298,7 +298,7 @@ namespace WatcherQOL
         {
             // TryParse uses the current culture. The fallback below covers any default string that
             // does not parse under it.
-            if(float.TryParse((DrillcrabDrillDuration as ConfigurableBase).defaultValue, out float v))
+            if(float.TryParse(DrillcrabDrillDuration.defaultValue, out float v))
             {
                 DrillcrabDrillDuration.Value = v;
             }

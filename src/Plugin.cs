@@ -2340,7 +2340,6 @@ namespace WatcherQOL
                 }
             }
         }
-        #region MOON HOOKS
 
         private Creature killer;
 
@@ -2824,6 +2823,5 @@ namespace WatcherQOL
                 self.AI.ShufflePanicSpot(false);
             }
         }
-        #endregion
     }
 }
