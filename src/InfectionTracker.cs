@@ -97,24 +97,15 @@ public class InfectionTracker : HUD.HudPart
         this.pos = new Vector2(hud.rainWorld.screenSize.x - 20f + 0.01f, 20.01f);
         hud.fContainers[0].AddChild(infectionText = new FLabel(Custom.GetDisplayFont(), "0"));
 
-        FContainer fContainer = hud.fContainers[0];
-
-        FSprite fSprite = new("Futile_White", true)
+        hud.fContainers[0].AddChild(darkGradient = new FSprite("Futile_White", true)
         {
             color = new Color(0f, 0f, 0f),
             shader = hud.rainWorld.Shaders["FlatLight"]
-        };
-        darkGradient = fSprite;
-
-        fContainer.AddChild(fSprite);
-
-        fContainer = hud.fContainers[0];
-        fSprite = new FSprite("Futile_White", true)
+        });
+        hud.fContainers[0].AddChild(lightGradient = new FSprite("Futile_White", true)
         {
             shader = hud.rainWorld.Shaders["FlatLight"]
-        };
-        lightGradient = fSprite;
-        fContainer.AddChild(fSprite);
+        });
 
         GetInfectProgress();
 
@@ -210,7 +201,7 @@ public class InfectionTracker : HUD.HudPart
             {
                 // Shows a share of the text proportional to prog/duration; with 20 characters and
                 // duration 100, prog 50 shows 10 characters.
-                return text.Substring(0, (int)Math.Floor((double)prog / (double)duration * text.Length));
+                return text.Substring(0, (int)Math.Floor((double)prog / duration * text.Length));
             }
         }
 

@@ -1974,7 +1974,7 @@ namespace WatcherQOL
 
         private void CountEat(On.Player.orig_AddFood orig, Player self, int add)
         {
-            if (((self.abstractCreature.world.game.session as StoryGameSession) is StoryGameSession story)&& Plugin.ScoreGalore)
+            if (self.abstractCreature.world.game.session is StoryGameSession story && Plugin.ScoreGalore)
             {
                 int foodBefore = story.saveState.totFood;
                 orig(self, add);
@@ -1992,7 +1992,7 @@ namespace WatcherQOL
                 orig(self, sub);
                 return;
             }
-            if ((self.abstractCreature.world.game.session as StoryGameSession) is StoryGameSession story)
+            if (self.abstractCreature.world.game.session is StoryGameSession story)
             {
                 int foodBefore = story.saveState.totFood;
                 orig(self, sub);
@@ -2609,7 +2609,7 @@ namespace WatcherQOL
                                     // and players in ripplespace.
                                     if ((!ProtectiveBlizzards && !TamedBlizzardLizardFix || !IsFriend(self.lizard, player)) && (!InShelter(self.lizard) || !BlizzardShelterFix) && Random.value < 0.2f && !InRipplespace(player))
                                     {
-                                        creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Explosion, 1.5f, 0f);
+                                        creature.Violence(self.lizard.mainBodyChunk, a * 4f, creature.bodyChunks[closestChunk], null, Creature.DamageType.Explosion, 1.5f, 0f);
                                     }
                                 }
                                 else if (Random.value < 0.2f)
@@ -2622,20 +2622,20 @@ namespace WatcherQOL
                                         // 2. Anything else takes an electric 0.1.
                                         if (friendInDanger != null && friendInDanger != self.lizard && creature == friendInDanger)
                                         {
-                                            creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Explosion, 0.35f, 2f);
+                                            creature.Violence(self.lizard.mainBodyChunk, a * 4f, creature.bodyChunks[closestChunk], null, Creature.DamageType.Explosion, 0.35f, 2f);
                                         }
                                         else if (GetFriend(self.lizard) is Creature crit && crit.dead && killer != null && (!killer.dead || killer is Scavenger) && !killer.abstractCreature.InDen)
                                         {
-                                            creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Explosion, 2f, 2f);
+                                            creature.Violence(self.lizard.mainBodyChunk, a * 4f, creature.bodyChunks[closestChunk], null, Creature.DamageType.Explosion, 2f, 2f);
                                         }
                                         else
                                         {
-                                            creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Electric, 0.1f, 0f);
+                                            creature.Violence(self.lizard.mainBodyChunk, a * 4f, creature.bodyChunks[closestChunk], null, Creature.DamageType.Electric, 0.1f, 0f);
                                         }
                                     }
                                     else
                                     {
-                                        creature.Violence(self.lizard.mainBodyChunk, new Vector2?(a * 4f), creature.bodyChunks[closestChunk], null, Creature.DamageType.Electric, 0.1f, 0f);
+                                        creature.Violence(self.lizard.mainBodyChunk, a * 4f, creature.bodyChunks[closestChunk], null, Creature.DamageType.Electric, 0.1f, 0f);
                                     }
                                 }
                                 for (int k = 0; k < 2; k++)
