@@ -110,8 +110,8 @@ public class InfectionTracker : HUD.HudPart
         GetInfectProgress();
 
         // The name takes 100 updates to type in fully, then the estimate another 100.
-        rName = new TypeWriter(regionname, 100);
-        infPerc = new TypeWriter(InfectIntensity == null ? "" : Math.Round(InfectIntensity.Value, 2) + "% Infected", 100);
+        rName = new TypeWriter(regionname, TextSpeed);
+        infPerc = new TypeWriter(InfectIntensity == null ? "" : Math.Round(InfectIntensity.Value, 2) + "% Infected", TextSpeed);
     }
 
     public override void Update()
@@ -144,8 +144,8 @@ public class InfectionTracker : HUD.HudPart
         if (rName.text != regionname)
         {
             GetInfectProgress();
-            rName = new TypeWriter(regionname, 100);
-            infPerc = new TypeWriter(InfectIntensity == null ? "" : Math.Round(InfectIntensity.Value, 2) + "% Infected", 100);
+            rName = new TypeWriter(regionname, TextSpeed);
+            infPerc = new TypeWriter(InfectIntensity == null ? "" : Math.Round(InfectIntensity.Value, 2) + "% Infected", TextSpeed);
         }
 
         rName.Update();
