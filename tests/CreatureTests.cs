@@ -36,7 +36,7 @@ public class CreatureTests
         return s;
     }
 
-    // J15: the drain rate per leech kind, the 0.05 floor, and no more taken than the player has.
+    // The drain rate per leech kind, the 0.05 floor, and no more taken than the player has.
     [Fact]
     public void LeechDrainsPlayersPoisonIntoItselfByKind()
     {
@@ -55,7 +55,7 @@ public class CreatureTests
         }
     }
 
-    // J16: poison falls once by its rate per update and never below 0.
+    // Poison falls once by its rate per update and never below 0.
     [Fact]
     public void PoisonHealLowersPoisonOncePerUpdateAndNotBelowZero()
     {
@@ -69,7 +69,7 @@ public class CreatureTests
         }
     }
 
-    // J18: locusts ignore the player only with LocustSpray; other creatures keep the game's score.
+    // Locusts ignore the player only with LocustSpray; other creatures keep the game's score.
     [Fact]
     public void LocustsScoreZeroForPlayerOnlyWithLocustSpray()
     {
@@ -81,7 +81,7 @@ public class CreatureTests
         Assert.Equal(1f, locusts.SwarmScore_Creature(new Lizard(s.Abstract(CreatureTemplate.Type.GreenLizard))));
     }
 
-    // J19: the corner overlay types the region's name, then its estimate over all rooms (rooms
+    // The corner overlay types the region's name, then its estimate over all rooms (rooms
     // without rot count 0), shows while the map is revealed and fades out after; a HUD built
     // before the player is in a room takes the region up once the player is in one.
     [Fact]
@@ -104,7 +104,7 @@ public class CreatureTests
         Assert.Equal(0f, label.alpha);
     }
 
-    // J19: the warp-map text after a TimeTick: name, status and the recorded percentage, which is
+    // The warp-map text after a TimeTick: name, status and the recorded percentage, which is
     // left out for resistant regions and regions with no record; an unvisited region reads ???.
     [Fact]
     public void WarpMapTextReadsRegionStatusAndRecordedRot()
@@ -120,7 +120,7 @@ public class CreatureTests
         }
     }
 
-    // J20: a gift near the prince gets the lines for its kind; a far gift, or MoreDialogue off, none.
+    // A gift near the prince gets the lines for its kind; a far gift, or MoreDialogue off, none.
     [Fact]
     public void PrinceSpeaksGiftLinesByKind()
     {
@@ -147,7 +147,7 @@ public class CreatureTests
         }
     }
 
-    // J20: a singularity bomb gets one tracker, its lines when it goes off (kept on a dead player
+    // A singularity bomb gets one tracker, its lines when it goes off (kept on a dead player
     // until it stops looking), and while it is active
     // the game's camouflage and dead-player reactions are held off (only with MoreDialogue on).
     [Fact]
@@ -182,7 +182,7 @@ public class CreatureTests
         Assert.True(tracker.slatedForDeletetion);
     }
 
-    // J21: panic scales by held items (bomb x2, spear x1.2, shelled barnacle x20, swelling nut
+    // Panic scales by held items (bomb x2, spear x1.2, shelled barnacle x20, swelling nut
     // nothing), x1.4 when the touch is no kill; with AngryBugs a fire bug drops its eggs (x50).
     [Fact]
     public void BarnaclePanicScalesWithHeldItemsAndFireBugsDropEggs()
@@ -214,7 +214,7 @@ public class CreatureTests
         Assert.True(bug.droppedEggs);
     }
 
-    // J22: off the default, a spin-out from hiding and a panic last 260 and 200 times the
+    // Off the default, a spin-out from hiding and a panic last 260 and 200 times the
     // multiplier; the reset button puts it back to 1, which leaves the game's own timers.
     [Fact]
     public void DrillDurationScalesSpinOutAndResetRestoresDefault()

@@ -105,7 +105,7 @@ public class LizardTests
         return s.player;
     }
 
-    // J6: a tamed basilisk no longer gives its friend the mushroom effect.
+    // A tamed basilisk no longer gives its friend the mushroom effect.
     [Fact]
     public void TamedBasiliskResetsFriendsMushroomCounter()
     {
@@ -128,7 +128,7 @@ public class LizardTests
         Assert.Equal(100, s.player.mushroomCounter);
     }
 
-    // J6: who a basilisk's touch poisons under each setting; other basilisks never.
+    // Who a basilisk's touch poisons under each setting; other basilisks never.
     [Fact]
     public void BasiliskCollidePoisonsByEachSetting()
     {
@@ -157,7 +157,7 @@ public class LizardTests
         Assert.Equal(0f, Bump(s, Liz(s, T.GreenLizard)));
     }
 
-    // J7: a tamed blizzard lizard's wind spares its friend and still pushes others.
+    // A tamed blizzard lizard's wind spares its friend and still pushes others.
     [Fact]
     public void TamedBlizzardWindSkipsFriend()
     {
@@ -187,7 +187,7 @@ public class LizardTests
         Assert.False(Pushed(s, Scav(s)));
     }
 
-    // J7: the beam hurts a friend only without either friend setting, never in a shelter or ripplespace.
+    // The beam hurts a friend only without either friend setting, never in a shelter or ripplespace.
     [Fact]
     public void BlizzardBeamDamageByFriendStatus()
     {
@@ -211,7 +211,7 @@ public class LizardTests
         Assert.Equal(0f, Beam(Liz(s, W.BlizzardLizard), s.player));
     }
 
-    // J7: with ProtectiveBlizzards a friend in danger makes the lizard hunt the grabber (forgetting
+    // With ProtectiveBlizzards a friend in danger makes the lizard hunt the grabber (forgetting
     // its other prey, realized or not) and hurry its beam.
     [Fact]
     public void ProtectiveBlizzardHuntsGrabberOfFriendInDanger()
@@ -241,7 +241,7 @@ public class LizardTests
         Assert.Equal(0.1f, Beam(l, Scav(s)), 3);
     }
 
-    // J7: a spear stuck in a player records its thrower, whom alone the lizard hunts and beams hard; the death screen forgets it.
+    // A spear stuck in a player records its thrower, whom alone the lizard hunts and beams hard; the death screen forgets it.
     [Fact]
     public void SpearKillerIsHuntedUntilDeathScreen()
     {
@@ -267,7 +267,7 @@ public class LizardTests
         Assert.Equal(0.1f, Beam(l, thrower), 3);
     }
 
-    // J8: with TameableRotLizards a rotted lizard takes a gift, by the rot-scaled amount.
+    // With TameableRotLizards a rotted lizard takes a gift, by the rot-scaled amount.
     [Fact]
     public void TameableRotLizardTakesGift()
     {
@@ -292,7 +292,7 @@ public class LizardTests
         Assert.Equal(-0.95f, Gift(s, LizardState.RotType.Slight, true, -0.95f).like);
     }
 
-    // J17: off the default, an indigo lizard's bite muds its prey for the scaled time.
+    // Off the default, an indigo lizard's bite muds its prey for the scaled time.
     [Fact]
     public void IndigoBiteAddsScaledMud()
     {
@@ -311,7 +311,7 @@ public class LizardTests
         Assert.Equal(6000, Bite(2f, (s, l) => l.Bite(null)).mudDuration);
     }
 
-    // J17: a mud pit muds a moving creature in it, scaled by MudDuration off the default.
+    // A mud pit muds a moving creature in it, scaled by MudDuration off the default.
     [Fact]
     public void MudPitScalesMudOfMovingCreatures()
     {

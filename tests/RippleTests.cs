@@ -26,7 +26,7 @@ public class RippleTests
         return setup.room.voidSpawns.SingleOrDefault();
     }
 
-    // J9: entering camo at ripple level 5 takes the player to layer 1; grasps and rot tentacles of
+    // Entering camo at ripple level 5 takes the player to layer 1; grasps and rot tentacles of
     // creatures left on layer 0 let go, those on layer 1 keep hold; GhostTentacles off, all keep hold.
     [Theory]
     [InlineData(true)]
@@ -65,7 +65,7 @@ public class RippleTests
         Assert.Equal(ghostTentacles ? 1 : 2, player.grabbedBy.Count);
     }
 
-    // J10: after an update a long legs' rippleBothSides is the opposite of RippleRot.
+    // After an update a long legs' rippleBothSides is the opposite of RippleRot.
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -78,7 +78,7 @@ public class RippleTests
         Assert.Equal(!rippleRot, daddy.abstractCreature.rippleBothSides);
     }
 
-    // J11: HiddenRipples fades a ripple by 1% an update, NoRippleTears hides its tear; each alone.
+    // HiddenRipples fades a ripple by 1% an update, NoRippleTears hides its tear; each alone.
     [Theory]
     [InlineData(true, false)]
     [InlineData(false, true)]
@@ -95,7 +95,7 @@ public class RippleTests
         Assert.Equal(!noTears, ripple.ripple.IsVisible);
     }
 
-    // J12: each NoMoreRipple... option destroys only its own kind of ripple spawn.
+    // Each NoMoreRipple... option destroys only its own kind of ripple spawn.
     [Theory]
     [InlineData("cfgNoMoreRippleSpawn", 0)]
     [InlineData("cfgNoMoreRippleNoodles", 1)]
@@ -110,7 +110,7 @@ public class RippleTests
         Assert.Equal(kinds.Select((_, i) => i == kind), spawns.Select(v => v.slatedForDeletetion));
     }
 
-    // J13: off its default, RippleSpawnrate adds a dimension spawn (on layer 1) only in full
+    // Off its default, RippleSpawnrate adds a dimension spawn (on layer 1) only in full
     // ripplespace, camo at level 5; the chance scales with the room's cameras (12 at rate 10: 1).
     [Fact]
     public void RippleSpawnInteractionsAddsDimensionSpawnsOnlyInFullRipplespace()
@@ -135,7 +135,7 @@ public class RippleTests
         Assert.Equal(1, Assert.Single(setup.room.voidSpawns).abstractPhysicalObject.rippleLayer);
     }
 
-    // J13: at the default AmoebaOdds the game's own materialization runs, even at ripple level 0.
+    // At the default AmoebaOdds the game's own materialization runs, even at ripple level 0.
     [Fact]
     public void MaterializeRippleSpawnAtDefaultLeavesTheGameAlone()
     {
@@ -144,7 +144,7 @@ public class RippleTests
         Assert.Null(spawn.behavior);
     }
 
-    // J13: off the default, the mod's copy reads the level from the save (or the dev flag): nothing
+    // Off the default, the mod's copy reads the level from the save (or the dev flag): nothing
     // below 2; amoebas (certain at level 5 with odds 10) only at level 4+, from ripples or
     // dimensions, not in an ancient urban region or a spinning top's room; dimension spawns capped.
     [Fact]
@@ -176,7 +176,7 @@ public class RippleTests
         Assert.Equal(2, setup.room.voidSpawns.Count);
     }
 
-    // J13: off the default, each spawn gets the behaviour of its kind and source, a fadeout by
+    // Off the default, each spawn gets the behaviour of its kind and source, a fadeout by
     // kind and level, and layer 1 only from a dimension; a pass-through goes to an existing room.
     [Fact]
     public void MaterializeRippleSpawnOffDefaultGivesBehaviourFadeoutAndLayer()
@@ -206,7 +206,7 @@ public class RippleTests
         Assert.Equal(new[] { "RippleAmoebaChasePlayer", "RippleJellyBezierSwarm", "RippleSpawnDimensionBezierSwarm", "RippleSpawnDimensionEggAndAway", "RippleSpawnDimensionPassThrough", "RippleSpawnRippleChasePlayer", "RippleSpawnRippleEggAndAway" }, seen.OrderBy(s => s, System.StringComparer.Ordinal));
     }
 
-    // J13: off its default, RippleSpawnrate makes a viewed, unexpired gameplay ripple spawn about
+    // Off its default, RippleSpawnrate makes a viewed, unexpired gameplay ripple spawn about
     // 1/300 x rate an update; none at the default, nor from a cosmetic, expired or unviewed ripple.
     [Fact]
     public void RippleUpdateSpawnsOnlyFromLiveGameplayRipplesOffDefault()
@@ -233,7 +233,7 @@ public class RippleTests
         Assert.Equal(0, Spawns(true, 1, viewed: false));
     }
 
-    // J13: NoRippleTrail zeroes the camo trail after the game's update; off, it is left alone.
+    // NoRippleTrail zeroes the camo trail after the game's update; off, it is left alone.
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -247,7 +247,7 @@ public class RippleTests
         Assert.Equal(noTrail ? 0f : 0.5f, data.trailPaletteAmount);
     }
 
-    // J13: off its default, RippleSpawnrate drops trail spawns behind a moving camo player at
+    // Off its default, RippleSpawnrate drops trail spawns behind a moving camo player at
     // levels 3 to under 5, at one of the last 40 positions; none at the default or outside them.
     [Fact]
     public void CamoUpdateDropsTrailSpawnsBetweenLevelsThreeAndFive()
@@ -276,7 +276,7 @@ public class RippleTests
         Assert.Equal(0, Spawns(5f));
     }
 
-    // J14: with RipplespaceItems a spear in one hand (the other empty) follows the player into
+    // With RipplespaceItems a spear in one hand (the other empty) follows the player into
     // ripplespace and its ripple graphics swap sides; off, it stays on layer 0 as it was.
     [Theory]
     [InlineData(true)]

@@ -34,7 +34,7 @@ public class ScoreTests
 
     static string[] Texts(HUD.HUD hud) => hud.fContainers[1].children.Select(n => n is FLabel l ? l.text : ((FSprite)n).element).ToArray();
 
-    // J2: the counter starts at 10, food stacks into one popup, and a kill lands after its delay.
+    // The counter starts at 10, food stacks into one popup, and a kill lands after its delay.
     [Fact]
     public void ScoreCounterShowsCycleScoreAndLandsKillAfterItsDelay()
     {
@@ -56,7 +56,7 @@ public class ScoreTests
         Assert.Contains("+4", Texts(hud));
     }
 
-    // J2: only popups of one colour stack; icons show beside popups; all fade out with their sprites.
+    // Only popups of one colour stack; icons show beside popups; all fade out with their sprites.
     [Fact]
     public void PopupsStackByColourShowIconsAndFadeAway()
     {
@@ -76,7 +76,7 @@ public class ScoreTests
         Assert.Equal(new[] { "0" }, Texts(hud));
     }
 
-    // J3: food and vomit by amount, kills by the creature's kill score (the player's only); off, nothing.
+    // Food and vomit by amount, kills by the creature's kill score (the player's only); off, nothing.
     [Fact]
     public void CycleScoreFollowsFoodVomitAndKills()
     {
@@ -97,7 +97,7 @@ public class ScoreTests
         }
     }
 
-    // J3: each 2400 ticks cost 1, and the count starts again with the next cycle's HUD.
+    // Each 2400 ticks cost 1, and the count starts again with the next cycle's HUD.
     [Fact]
     public void TimeCostsOnePer2400TicksAndRestartsEachCycle()
     {
@@ -112,7 +112,7 @@ public class ScoreTests
         Assert.Equal(-1, Gain(() => next.game.GetStorySession.TimeTick(60f)));
     }
 
-    // J3: friend, oracle, pearl and feast bonuses need MSC and skip Red/Artificer as the rules say;
+    // Friend, oracle, pearl and feast bonuses need MSC and skip Red/Artificer as the rules say;
     // each comes once, and the moon's revival scores 100 for anyone.
     [Fact]
     public void StoryBonusesFollowMscAndCharacter()
@@ -150,7 +150,7 @@ public class ScoreTests
         }
     }
 
-    // J3: a pearl pebbles reads scores 20 with MSC unless the moon read it before.
+    // A pearl pebbles reads scores 20 with MSC unless the moon read it before.
     [Fact]
     public void PebblesPearlScoresOnlyWhenNew()
     {
@@ -178,7 +178,7 @@ public class ScoreTests
         return screen.pages[0].subObjects.OfType<ScoreTicker>().Select(t => t.label.text + " " + t.number.text).ToArray();
     }
 
-    // J4: the sleep screen's three tickers count, one after another, to the cycle score, the
+    // The sleep screen's three tickers count, one after another, to the cycle score, the
     // save's total and its average.
     [Fact]
     public void SleepScreenTickersCountToCycleTotalAndAverage()
@@ -199,7 +199,7 @@ public class ScoreTests
         Assert.Equal(new[] { "Cycle : +14", "Total : 47", "Average : 12" }, Read(screen, 100));
     }
 
-    // J4: a death shows -3 for the cycle, coloured red below the average; with the setting off
+    // A death shows -3 for the cycle, coloured red below the average; with the setting off
     // there are no tickers.
     [Fact]
     public void DeathScreenShowsMinusThreeAndHiddenShowsNone()
@@ -214,7 +214,7 @@ public class ScoreTests
         Assert.Empty(Read(Screen(s, ProcessManager.ProcessID.SleepScreen), 1));
     }
 
-    // J5: checked with a save the select menu opens the statistics screen, whose scene follows the
+    // Checked with a save the select menu opens the statistics screen, whose scene follows the
     // save; unchecked, or without a save, it starts the game.
     [Fact]
     public void StatCheckBoxOpensStatisticsWithTheSavesScene()
@@ -255,7 +255,7 @@ public class ScoreTests
         RainWorld.lastActiveSaveSlot = null;
     }
 
-    // J5: each finished ticker adds to the score keeper by its kind (MSC ones only with MSC); off, nothing.
+    // Each finished ticker adds to the score keeper by its kind (MSC ones only with MSC); off, nothing.
     [Fact]
     public void FinishedTickersAddToScoreKeeperByKind()
     {
@@ -280,7 +280,7 @@ public class ScoreTests
         }
     }
 
-    // J5: coming back from Red's statistics marks Red dead after the last cycle or an ascension.
+    // Coming back from Red's statistics marks Red dead after the last cycle or an ascension.
     [Fact]
     public void ComingFromRedsStatisticsSetsRedIsDead()
     {

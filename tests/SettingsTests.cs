@@ -6,7 +6,7 @@ namespace WatcherQOL.Tests;
 
 public class SettingsTests
 {
-    // J1: the mod registers its settings, and the menu binds a control to each shown setting.
+    // The mod registers its settings, and the menu binds a control to each shown setting.
     [Fact]
     public void ModsInitRegistersOptionsWithSevenTabsOfBoundControls()
     {
